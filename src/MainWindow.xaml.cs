@@ -44,7 +44,7 @@ public sealed partial class MainWindow : Window
         var core = Web.CoreWebView2;
         core.Settings.UserAgent = core.Settings.UserAgent + " EllezoWindows/1.0";
 
-        core.NavigationStarting += (_, e) =>
+        core.NavigationStarting += (sender, e) =>
         {
             // Only user clicks leave the app; redirects and script navigations to other hosts stay
             // inside, so payment redirects keep working.
@@ -54,7 +54,7 @@ public sealed partial class MainWindow : Window
                 _ = LaunchExternal(e.Uri);
             }
         };
-        core.NewWindowRequested += (_, e) =>
+        core.NewWindowRequested += (sender, e) =>
         {
             // Always handled, so no second browser window ever opens; own links load in this view.
             e.Handled = true;
@@ -73,7 +73,7 @@ public sealed partial class MainWindow : Window
         core.Navigate(HomeUrl);
     }
 
-    private static bool IsOwnSite(string uri)
+    internal static bool IsOwnSite(string uri)
     {
         // Strings that are not absolute URIs stay inside rather than being handed to the system
         // launcher.
