@@ -2,7 +2,6 @@
 // compiler cannot run. On Windows the compiler generates these members from App.xaml and
 // MainWindow.xaml and this file is not compiled. It holds InitializeComponent for App and
 // MainWindow and the x:Name fields that MainWindow.xaml.cs uses; nothing here loads the XAML.
-using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 
 namespace Ellezo.Desktop;
