@@ -83,7 +83,7 @@ public sealed partial class MainWindow : Window
         if (host is "checkout.stripe.com" or "billing.stripe.com") return true;
         // Matches the bare host and any subdomain; a host like "evilellezo.example" fails both
         // tests.
-        return host == SiteHost || host.EndsWith(".ellezo.example");
+        return host == SiteHost || host.EndsWith("." + SiteHost);
     }
 
     private static async Task LaunchExternal(string uri)
